@@ -230,13 +230,9 @@ public class Crosshair : MonoBehaviour {
 				case 2:
 					// If the clicked object is none of the turrets, selection stays unchanged.
 					for (int i = 0; i < 3; i++) {
-						if (hittedObject==turret[i].gameObject) {
-							activeTurret [selected].gameObject.SetActive (false);
-							selected = i;
-						}
+						if (hittedObject==turret[i].gameObject)
+							TurretSelect (i);
 					}
-					activeTurret [selected].gameObject.SetActive (true);
-					TurretSelect (selected);
 					break;
 				}
 			} else {
