@@ -4,10 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// The start: plays the engine's part on the stand-in in stubs/. Scene lays out the play scene in
-/// code, as the Unity scene holds it (art is blank); Main reads one line of input a frame.
-/// </summary>
+// The start: plays the engine's part on the stand-in in stubs/.
 public static class Program {
 	static GM gm;
 	static Crosshair crosshair;
@@ -33,8 +30,8 @@ public static class Program {
 		b.size = new Vector3 (x, height, z);
 	}
 
-	static GameObject Shot<T> (string name, int speed, int damage) where T : Bullet, new() {
-		T b = Prefab (name).AddComponent<T> ();
+	static GameObject Shot<T> (string name, int speed, int damage) where T : MonoBehaviour, new() {
+		dynamic b = Prefab (name).AddComponent<T> ();
 		b.speed = speed;
 		b.damage = damage;
 		b.hit = Prefab ("hit");
@@ -130,13 +127,7 @@ public static class Program {
 		enemy.interval = 2;
 		enemy.muzzle = Obj ("EnemyMuzzle", 0, 1.5f, 0, enemy.transform).transform;
 		Box (Obj ("EnemyBody", 0, 0, 0, Obj ("Chassis", 0, 0, 0, enemy.transform).transform, "Enemy"), 0.75f, 2, 1.5f, 4);
-		BulletEnemy bullet = Prefab ("bulletEnemy").AddComponent<BulletEnemy> ();
-		bullet.speed = 40;
-		bullet.damage = 10;
-		bullet.hit = Prefab ("hit");
-		bullet.ricochet = Prefab ("ricochet");
-		bullet.gameObject.AddComponent<Rigidbody> ();
-		enemy.bulletEnemy = bullet.gameObject;
+		enemy.bulletEnemy = Shot<BulletEnemy> ("bulletEnemy", 40, 10);
 		DangerSensor sensor = Obj ("DangerSensor", 0, 0, 0, enemy.transform).AddComponent<DangerSensor> ();
 		sensor.sprite = new Sprite { name = "danger" };
 		sensor.dangerIcon = Obj ("DangerIcon", 0, 0, 0, gui.transform);

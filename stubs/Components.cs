@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine: cameras and ray casts, input set by the host, the cursor, art,
-// physics bodies and colliders (contacts are not simulated: the host sends them), sound,
-// animation and UI components.
+// Stand-in for the Unity engine: camera, ray casts, input, cursor, art, bodies and colliders (no
+// physics), sound, animation and UI.
 namespace UnityEngine {
 	public class Camera : Component {
 		public float fieldOfView = 60;
 
-		// A perspective camera at its transform; the pixel's origin is the screen's bottom left.
 		public Ray ScreenPointToRay (Vector3 p) {
 			float t = MathF.Tan (fieldOfView * Mathf.Deg2Rad / 2);
 			Vector3 d = new Vector3 ((2 * p.x / Screen.width - 1) * t * Screen.width / Screen.height, (2 * p.y / Screen.height - 1) * t, 1);
@@ -28,7 +26,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		// The nearest active BoxCollider, an axis-aligned box, that the ray enters within maxDistance.
+		// The nearest active BoxCollider, an axis-aligned box.
 		public static bool Raycast (Ray ray, out RaycastHit hit, float maxDistance) {
 			hit = default;
 			foreach (BoxCollider b in Engine.objects.Where (o => o.activeInHierarchy).SelectMany (o => o.components.OfType<BoxCollider> ())) {
@@ -49,9 +47,9 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum KeyCode { Alpha1, Alpha2, Alpha3, KeypadPlus, KeypadMinus, Mouse0, Mouse1, Mouse2 }
+	public enum KeyCode { Alpha1, Alpha2, Alpha3, KeypadPlus, KeypadMinus, Mouse0 }
 
-	// Set by the host: the keys held, the keys pressed and the axes of this frame only.
+	// Set by the host; pressed and axes last one frame.
 	public static class Input {
 		public static Vector3 mousePosition;
 		public static readonly HashSet<KeyCode> held = new HashSet<KeyCode> (), pressed = new HashSet<KeyCode> ();
@@ -71,10 +69,10 @@ namespace UnityEngine {
 		public static int width = 1280, height = 720;
 	}
 
-	public enum CursorMode { Auto, ForceSoftware }
+	public enum CursorMode { ForceSoftware }
 
 	public static class Cursor {
-		// The texture shown now, for the host to read; null is the system cursor.
+		// Null: the system cursor.
 		public static Texture2D current;
 
 		public static void SetCursor (Texture2D texture, Vector2 hotSpot, CursorMode mode) {

@@ -30,7 +30,6 @@ namespace UnityEngine {
 		public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator - (Vector3 a, Vector3 b) => new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator * (Vector3 a, float f) => new Vector3 (a.x * f, a.y * f, a.z * f);
-		public override string ToString () => $"({x:0.##}, {y:0.##}, {z:0.##})";
 	}
 
 	public struct Quaternion {
@@ -55,7 +54,7 @@ namespace UnityEngine {
 				return new Vector3 (Deg (MathF.Asin (Math.Clamp (-f.y, -1, 1))), Deg (MathF.Atan2 (f.x, f.z)), Deg (MathF.Atan2 (r.y, u.y)));
 			}
 		}
-		// Degrees in [0, 360), rounded so that a rounding error below zero does not read as 360.
+		// Rounded, so that -0.00001 does not read as 360.
 		static float Deg (float rad) => (float)Math.Round ((rad * Mathf.Rad2Deg % 360 + 360) % 360, 4) % 360;
 	}
 

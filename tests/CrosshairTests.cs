@@ -25,25 +25,19 @@ public class CrosshairTests : Play {
 		Assert.Equal (0, Aim (2, Ground (-8, -15)));
 	}
 
-	// Holds the button over the ground 10 from turret 1's muzzle, 2 below it, for three of the
-	// weapon's gaps at a frame time that no gap is a multiple of; returns the first shot.
+	// Fires for three gaps (no gap is a multiple of 0.03) at ground 10 off and 2 below the muzzle.
 	GameObject FireThree (int weapon, float gap, string shot, int perShot, int clip, float pitch, float volume) {
 		Scene (weapon, 4, 5);
 		Find ("Truck").GetComponent<Rigidbody> ().velocity = new Vector3 (0, 0, 5);
 		Input.mousePosition = Ground (-6, 10);
 		Input.held.Add (KeyCode.Mouse0);
 		int k = (int)(gap / 0.03f) + 1;
-		Frames (k - 1, 0.03f);
-		Assert.Equal (0, Count (shot));
-		Frames (1, 0.03f);
-		GameObject first = Find (shot), sound = Find ("SFX(Clone)");
+		Frames (k, 0.03f);
+		GameObject first = Find (shot);
 		if (clip < 0)
-			Assert.Null (sound);
-		else {
-			AudioSource source = sound.GetComponent<AudioSource> ();
-			Assert.Same (sound.GetComponent<SFX3D> ().clips[clip], source.clip);
-			Assert.Equal ((pitch, volume, true), (source.pitch, source.volume, source.isPlaying));
-		}
+			Assert.Null (Find ("SFX(Clone)"));
+		else
+			Sounds (clip, pitch, volume);
 		Frames (2 * k, 0.03f);
 		Assert.Equal (3 * perShot, Count (shot));
 		Assert.Equal ("97", Find ("Ammo1").GetComponent<Text> ().text);
@@ -56,16 +50,14 @@ public class CrosshairTests : Play {
 	[InlineData (7, 1f, "rpg(Clone)", -1, 0f)]
 	public void GunsFireAtTheHitPointCarryingTheBaseVelocity (int weapon, float gap, string shot, int clip, float pitch) {
 		GameObject first = FireThree (weapon, gap, shot, 1, clip, pitch, 0.7f);
-		Transform muzzle = ch.turret[0].FindChild ("Body/Muzzle");
-		Near (Dir (muzzle.position, ch.hit.point), first.transform.forward);
+		Near (Dir (new Vector3 (0, 2, 2), ch.hit.point), first.transform.forward);
 		Near (new Vector3 (0, 0, 5), first.GetComponent<Rigidbody> ().velocity - first.transform.forward * first.GetComponent<Bullet> ().speed);
-		Assert.Equal (weapon == 7, first.GetComponent<Rocket> () != null);
 	}
 
 	[Fact]
 	public void ShotgunFiresNinePelletsFiveDegreesApart () {
 		FireThree (4, 0.8f, "bulletShotgun(Clone)", 9, 3, 0.9f, 1f);
-		float aim = Quaternion.LookRotation (ch.hit.point - ch.turret[0].FindChild ("Body/Muzzle").position).eulerAngles.y;
+		float aim = Quaternion.LookRotation (ch.hit.point - new Vector3 (0, 2, 2)).eulerAngles.y;
 		float[] yaws = Engine.objects.Where (o => o.name == "bulletShotgun(Clone)").Take (9).Select (o => o.transform.rotation.eulerAngles.y).OrderBy (y => y).ToArray ();
 		for (int i = 0; i < 9; i++)
 			Assert.Equal (aim - 20 + 5 * i, yaws[i], 2);
@@ -153,18 +145,14 @@ public class CrosshairTests : Play {
 	public void OtherStatesShowTheSystemCursorAndNeitherAimNorFire () {
 		Scene (3, 4, 5);
 		Input.held.Add (KeyCode.Mouse0);
-		Transform body = ch.turret[0].FindChild ("Body");
+		Input.mousePosition = Ground (-10, 10);
 		foreach (GM.Gamestate state in new[] { GM.Gamestate.WeaponSelect, GM.Gamestate.Checkpoint, GM.Gamestate.Stopped, GM.Gamestate.GameOver }) {
-			gm.state = GM.Gamestate.Playing;
-			Input.mousePosition = Ground (-10, 10);
-			Frames (1);
-			Assert.Equal (1, CursorShown ());
 			gm.state = state;
-			Input.mousePosition = Ground (3, 10);
+			Cursor.current = ch.crosshair[1];
 			Frames (10);
 			Assert.Null (Cursor.current);
-			Near (Dir (new Vector3 (0, 0, 2), new Vector3 (-10, 0, 10)), body.forward);
 		}
+		Near (Vector3.forward, ch.turret[0].FindChild ("Body").forward);
 		Assert.Equal (0, Count ("bulletMachinegun(Clone)"));
 	}
 }

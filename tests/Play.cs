@@ -26,11 +26,15 @@ public class Play {
 	// The pixel over the ground point (x, 0, z): the main camera is 40 above the origin, looking down.
 	protected static Vector3 Ground (float x, float z) => new Vector3 (640 + x * 15.588f, 360 + z * 15.588f, 0);
 	protected static Vector3 Dir (Vector3 from, Vector3 to) => (to - from) * (1 / (to - from).magnitude);
-	protected static void Near (Vector3 expected, Vector3 actual, float tolerance = 0.01f) {
-		Assert.True ((expected - actual).magnitude < tolerance, expected + " != " + actual);
+	protected static void Near (Vector3 expected, Vector3 actual) => Assert.InRange ((expected - actual).magnitude, 0, 0.01f);
+	protected static void Sounds (int clip, float pitch, float volume) {
+		GameObject sfx = Find ("SFX(Clone)");
+		AudioSource source = sfx.GetComponent<AudioSource> ();
+		Assert.Same (sfx.GetComponent<SFX3D> ().clips[clip], source.clip);
+		Assert.Equal ((pitch, volume, true), (source.pitch, source.volume, source.isPlaying));
 	}
 	protected GameObject Spawn (GameObject prefab) {
-		GameObject g = (GameObject)UnityEngine.Object.Instantiate (prefab, Vector3.zero, Quaternion.Euler (0, 90, 0));
+		GameObject g = (GameObject)UnityEngine.Object.Instantiate (prefab, new Vector3 (1, 2, 3), Quaternion.Euler (0, 90, 0));
 		Frames (1);
 		return g;
 	}
