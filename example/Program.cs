@@ -146,8 +146,9 @@ public static class Program {
 			int frames = 1;
 			string[] w = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 			for (int i = 0; i < w.Length; i++) {
+				string word = w[i];
 				try {
-					switch (w[i]) {
+					switch (word) {
 					case "mouse":
 						Input.mousePosition = new Vector3 (float.Parse (w[++i]), float.Parse (w[++i]), 0);
 						break;
@@ -162,12 +163,12 @@ public static class Program {
 						break;
 					case "hit":
 					case "leave":
-						GameObject a = GameObject.Find (w[i + 1]);
-						Collider c = GameObject.Find (w[i + 2]).GetComponent<Collider> ();
-						a.SendMessage (w[i] == "hit" ? "OnTriggerEnter" : "OnTriggerExit", c);
-						if (w[i] == "hit")
-							a.SendMessage ("OnCollisionEnter", new Collision { collider = c });
 						i += 2;
+						GameObject a = GameObject.Find (w[i - 1]);
+						Collider c = GameObject.Find (w[i]).GetComponent<Collider> ();
+						a.SendMessage (word == "hit" ? "OnTriggerEnter" : "OnTriggerExit", c);
+						if (word == "hit")
+							a.SendMessage ("OnCollisionEnter", new Collision { collider = c });
 						break;
 					case "frames":
 						frames = int.Parse (w[++i]);
@@ -176,7 +177,7 @@ public static class Program {
 						throw new FormatException ();
 					}
 				} catch (Exception) {
-					Console.WriteLine ("skipped: " + w[Math.Min (i, w.Length - 1)]);
+					Console.WriteLine ("skipped: " + word);
 				}
 			}
 			for (int f = 0; f < frames; f++) {
