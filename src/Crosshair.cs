@@ -78,7 +78,8 @@ public class Crosshair : MonoBehaviour {
 		case GM.Gamestate.Playing:
 			Vector2 cursorPos = Input.mousePosition;
 			Ray ray = mainCamera.ScreenPointToRay (cursorPos);
-			Physics.Raycast (ray, out hit, 100.0f);
+			if (!Physics.Raycast (ray, out hit, 100.0f))
+				break;
 			hittedObject = hit.collider.gameObject;
 			lookRot = Quaternion.LookRotation (turret [selected].InverseTransformPoint (hit.point)).eulerAngles.y;
 

@@ -23,6 +23,8 @@ public class CrosshairTests : Play {
 		Assert.Equal (new[] { 5, 5 }, new[] { Aim (0, Ground (7, 0)), Aim (0, Ground (-26, 0)) });
 		gm.turretDestroyed[2] = true;
 		Assert.Equal (0, Aim (2, Ground (-8, -15)));
+		Find ("Ground").SetActive (false);
+		Assert.Equal (0, Aim (0, Ground (-6, 10)));
 	}
 
 	// Fires for three gaps (no gap is a multiple of 0.03) at ground 10 off and 2 below the muzzle.
