@@ -41,7 +41,7 @@ public class Crosshair : MonoBehaviour {
 	private Vector2 hotSpot;
 	private Vector3 mousePos;
 	private Vector3 worldMousePos;
-	private GameObject hittedObject;
+	private GameObject hitObject;
 	private GameObject[] flame;
 	private CapsuleCollider[] flameCol;
 	private ParticleSystem[] flameParticle;
@@ -80,7 +80,7 @@ public class Crosshair : MonoBehaviour {
 			Ray ray = mainCamera.ScreenPointToRay (cursorPos);
 			if (!Physics.Raycast (ray, out hit, 100.0f))
 				break;
-			hittedObject = hit.collider.gameObject;
+			hitObject = hit.collider.gameObject;
 			lookRot = Quaternion.LookRotation (turret [selected].InverseTransformPoint (hit.point)).eulerAngles.y;
 
 			// Maps eulerAngles.y from 0..360 to -180..180 so it compares against the limits; 350
@@ -114,7 +114,7 @@ public class Crosshair : MonoBehaviour {
 			
 			// These overrides are ordered: a turret-select target beats the arc checks and mode 5,
 			// and a destroyed turret beats everything.
-			if (hittedObject.tag == "TurretSelect")
+			if (hitObject.tag == "TurretSelect")
 				crosshairMode = 2;
 			if (gm.turretDestroyed [selected])
 				crosshairMode = 0;
@@ -165,8 +165,8 @@ public class Crosshair : MonoBehaviour {
 								// Nine pellets spaced 5 degrees apart in yaw, covering 20 degrees
 								// either side of the aim.
 								for (int i = -4; i < 5; i++) {
-									Quaternion zzz = Quaternion.Euler (q.eulerAngles.x, q.eulerAngles.y - i * 5, q.eulerAngles.z);
-									GameObject bullet = (GameObject)Instantiate (bulletShotgun, muzzle [selected].position, zzz);
+									Quaternion pelletRot = Quaternion.Euler (q.eulerAngles.x, q.eulerAngles.y - i * 5, q.eulerAngles.z);
+									GameObject bullet = (GameObject)Instantiate (bulletShotgun, muzzle [selected].position, pelletRot);
 									bullet.GetComponent<Bullet> ().InitialVelocity (base_rb [selected].GetComponent<Rigidbody> ().velocity);
 								}
 								GameObject sfx = (GameObject)Instantiate (SFX, cameraPos.position, Quaternion.identity);
@@ -231,7 +231,7 @@ public class Crosshair : MonoBehaviour {
 				case 2:
 					// If the clicked object is none of the turrets, selection stays unchanged.
 					for (int i = 0; i < 3; i++) {
-						if (hittedObject==turret[i].gameObject)
+						if (hitObject==turret[i].gameObject)
 							TurretSelect (i);
 					}
 					break;
@@ -264,10 +264,10 @@ public class Crosshair : MonoBehaviour {
 				TurretSelect (2);
 			// Scrolling down selects the next turret and scrolling up the previous one, bounded to
 			// 0..2.
-			float DelataScroll = Input.GetAxis ("Mouse ScrollWheel");
-			if (DelataScroll < 0.0f && selected != 2)
+			float deltaScroll = Input.GetAxis ("Mouse ScrollWheel");
+			if (deltaScroll < 0.0f && selected != 2)
 				TurretSelect (selected + 1);
-			else if (DelataScroll > 0.0f && selected != 0)
+			else if (deltaScroll > 0.0f && selected != 0)
 				TurretSelect (selected - 1);
 			break;
 		case GM.Gamestate.WeaponSelect:
@@ -302,11 +302,11 @@ public class Crosshair : MonoBehaviour {
 		float vy = (Mathf.Pow (flyingTime, 2) * 9.8f / 2 - (muzzle [selected].position.y - hit.point.y)) / flyingTime;
 		float vxz = dist / flyingTime;
 		float v = Mathf.Sqrt (Mathf.Pow (vy, 2) + Mathf.Pow (vxz, 2));
-		float az = 180 / Mathf.PI * Mathf.Atan (vy / vxz);
+		float pitch = 180 / Mathf.PI * Mathf.Atan (vy / vxz);
 
 		// Negative x pitches up in Unity. Yaw comes from the muzzle, so it relies on the body
 		// already facing the target.
-		GameObject g = (GameObject)Instantiate (obj, muzzle [selected].position, Quaternion.Euler (-az, muzzle [selected].rotation.eulerAngles.y, 0));
+		GameObject g = (GameObject)Instantiate (obj, muzzle [selected].position, Quaternion.Euler (-pitch, muzzle [selected].rotation.eulerAngles.y, 0));
 		// Adds the vehicle's velocity so the throw carries the vehicle's motion.
 		g.GetComponent<Rigidbody> ().velocity = g.transform.forward * v + base_rb [selected].GetComponent<Rigidbody> ().velocity;
 		g.GetComponent<Rigidbody> ().AddTorque (g.transform.right * dist * 2 + g.transform.forward * dist);
