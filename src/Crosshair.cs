@@ -302,7 +302,7 @@ public class Crosshair : MonoBehaviour {
 		float vy = (Mathf.Pow (flyingTime, 2) * 9.8f / 2 - (muzzle [selected].position.y - hit.point.y)) / flyingTime;
 		float vxz = dist / flyingTime;
 		float v = Mathf.Sqrt (Mathf.Pow (vy, 2) + Mathf.Pow (vxz, 2));
-		float pitch = 180 / Mathf.PI * Mathf.Atan (vy / vxz);
+		float pitch = Mathf.Rad2Deg * Mathf.Atan (vy / vxz);
 
 		// Negative x pitches up in Unity. Yaw comes from the muzzle, so it relies on the body
 		// already facing the target.
